@@ -6,6 +6,8 @@ using Ninject;
 using Ninject.Web.Common;
 using Ninject.Web.Common.WebHost;
 
+[assembly: PreApplicationStartMethod(typeof(MasterWebApp.App_Start.NinjectWebCommon), "Start")]
+
 namespace MasterWebApp.App_Start {
     public static class NinjectWebCommon 
     {

@@ -1,0 +1,14 @@
+namespace Data.ViewModel
+{
+    using System;
+
+    public partial class t_clientViewModel
+    {
+        public int client_s { get; set; }
+        public string client_name { get; set; }
+        public string client_email { get; set; }
+        public string client_phone1 { get; set; }
+        public string username { get; set; }
+        public Nullable<int> statusID { get; set; }
+    }
+}

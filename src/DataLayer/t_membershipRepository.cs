@@ -1,0 +1,11 @@
+namespace DataLayer
+{
+    // Bound in NinjectWebCommon; no job calls it yet (the memberships list reads VClientMembershipRepository).
+    public interface It_membershipRepository
+    {
+    }
+
+    public class t_membershipRepository : It_membershipRepository
+    {
+    }
+}
