@@ -152,14 +152,14 @@ namespace MasterWebApp.Areas.Common.Controllers
                 {
                     TempData["saveOk"] = null;
                     TempData["error"] = "لا يمكن التسجيل أكثر من مرة في نفس اليوم";
-                    return RedirectToAction("Index", "TManagementType");
+                    return RedirectToAction("Index", "TSchedules");
                 }
 
                 if (CheckCount(obj.scheduleDate.Value, obj.scheduleTimeID.ToString()) == true)
                 {
                     TempData["saveOk"] = null;
                     TempData["error"] = "لا يمكن التسجيل ، تم تعدي الحد الأقصي من المعاملات لهذا اليوم";
-                    return RedirectToAction("Index", "TManagementType");
+                    return RedirectToAction("Index", "TSchedules");
                 }
 
                 GlobalVariable.addHeader();
@@ -196,7 +196,7 @@ namespace MasterWebApp.Areas.Common.Controllers
             {
                 TempData["saveOk"] = null;
                 TempData["error"] = ex.Message;
-                return RedirectToAction("Index", "TManagementType");
+                return RedirectToAction("Index", "TSchedules");
             }
         }
 
@@ -240,7 +240,7 @@ namespace MasterWebApp.Areas.Common.Controllers
 
             int selected_count = response.Content.ReadAsAsync<int>().Result;
             
-            var url1 = string.Format("ATScheduleTimes?id={0}", 1);
+            var url1 = string.Format("ATScheduleTimes?id={0}", convTimeID);
             var response1 = GlobalVariable.webApiClient.GetAsync(url1).Result;
             TScheduleTimes timeProperty = response1.Content.ReadAsAsync<TScheduleTimes>().Result;
 
@@ -297,7 +297,7 @@ namespace MasterWebApp.Areas.Common.Controllers
 
             int count = response.Content.ReadAsAsync<int>().Result;
 
-            var url1 = string.Format("ATScheduleTimes?id={0}", 1);
+            var url1 = string.Format("ATScheduleTimes?id={0}", scheduleTimeID);
             var response1 = GlobalVariable.webApiClient.GetAsync(url1).Result;
             TScheduleTimes timeProperty = response1.Content.ReadAsAsync<TScheduleTimes>().Result;
 

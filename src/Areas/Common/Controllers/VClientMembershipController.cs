@@ -30,7 +30,7 @@ namespace MasterWebApp.Areas.Common.Controllers
             {
                 
                 TempData["error"] = "error";
-                return RedirectToAction("SignIn", "Login", new { area = "Common" });
+                return RedirectToAction("SignIn", "t_client", new { area = "Common" });
             }
             else
             {

@@ -36,7 +36,7 @@ namespace MasterWebApp.Areas.Common.Controllers
             if (responseMessage.StatusCode == System.Net.HttpStatusCode.Unauthorized)
             { 
                 TempData["error"] = "error";
-                return RedirectToAction("SignIn", "Login", new { area = "Common" });
+                return RedirectToAction("SignIn", "t_client", new { area = "Common" });
             }
             else
             {
@@ -73,7 +73,7 @@ namespace MasterWebApp.Areas.Common.Controllers
             if (responseMessage.StatusCode == System.Net.HttpStatusCode.Unauthorized)
             {
                TempData["error"] = "error";
-               return RedirectToAction("SignIn", "Login", new { area = "Common" });
+               return RedirectToAction("SignIn", "t_client", new { area = "Common" });
             }
             else
             {
@@ -158,7 +158,7 @@ namespace MasterWebApp.Areas.Common.Controllers
             {
                 TempData["saveOk"] = null;
                 TempData["error"] = MasterWebApp.Resource.CommonMessage.errorLogin;
-                return RedirectToAction("SignIn", "Login", new { area = "Common" });
+                return RedirectToAction("SignIn", "t_client", new { area = "Common" });
             }
             GlobalVariable.addHeader();
             string name = string.Format("At_client/" + ClientID.ToString());
@@ -241,7 +241,7 @@ namespace MasterWebApp.Areas.Common.Controllers
             {
                 TempData["saveOk"] = null;
                 TempData["error"] = MasterWebApp.Resource.CommonMessage.errorLogin;
-                return RedirectToAction("SignIn", "Login", new { area = "Common" });
+                return RedirectToAction("SignIn", "t_client", new { area = "Common" });
             }
             GlobalVariable.addHeader();
             string name = string.Format("At_client/" + ClientID.ToString());
