@@ -5,7 +5,7 @@
 set -e
 here=$(cd "$(dirname "$0")" && pwd)
 web="$here/src"
-dotnet build "$web/MasterWebApp.csproj" -nologo -v q >&2
+dotnet build "$web/MasterWebApp.csproj" -nologo -v q -clp:ErrorsOnly >&2
 [ -f "$web/App_Data/MasterWebApp.db" ] || sqlite3 "$web/App_Data/MasterWebApp.db" < "$web/App_Data/MasterWebApp.sql"
 port=$(sed -n 's|.*key="apiUrl" value="http://127.0.0.1:\([0-9]*\)/.*|\1|p' "$web/Web.config")
 run="$here/.run"

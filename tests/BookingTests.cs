@@ -44,7 +44,7 @@ namespace MasterWebApp.Tests
             string form = browser.Page(Schedules + "TSchedulesAddEdit");
             Assert.Contains("New Schedules", form);
             Assert.Contains($"name=\"clientID\" required=\"required\" type=\"text\" value=\"{id}\"", form);
-            Assert.Matches("<option value=\"[^\"]+\">[A-Z][a-z]+day ", form);
+            Assert.Matches("<option value=\"[^\"]+\">[A-Z][a-z]+day</option>", form);
             Assert.Contains("<option value=\"2\">04:00 - 06:00 PM</option>", form);
             string scheduleID = Card(Book(browser, id, "1"));
             Assert.Equal($"{id}|{day} 00:00:00|1|1|1|0", app.Sql($"SELECT clientID, scheduleDate, scheduleTimeID, statusID, schStateID, used FROM TSchedules WHERE scheduleID = {scheduleID}"));

@@ -60,8 +60,7 @@ WITH RECURSIVE n(i) AS (SELECT 1 UNION ALL SELECT i + 1 FROM n WHERE i < 7),
 days(w, ar, en) AS (VALUES ('0', 'الأحد', 'Sunday'), ('1', 'الاثنين', 'Monday'), ('2', 'الثلاثاء', 'Tuesday'),
     ('3', 'الأربعاء', 'Wednesday'), ('4', 'الخميس', 'Thursday'), ('5', 'الجمعة', 'Friday'), ('6', 'السبت', 'Saturday'))
 INSERT INTO TScheduleDates (scheduleDate, scheduleDayAr, scheduleDayEn)
-SELECT datetime('now', 'start of day', '+' || i || ' day'), ar || ' ' || date('now', '+' || i || ' day'),
-       en || ' ' || date('now', '+' || i || ' day')
+SELECT datetime('now', 'start of day', '+' || i || ' day'), ar, en
 FROM n JOIN days ON w = strftime('%w', 'now', '+' || i || ' day');
 
 INSERT INTO TScheduleTimes (scheduleTimeAr, scheduleTimeEn, visitCount) VALUES

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Data.Entity;
 using System.Linq;
 using Data;
 using Data.ViewModel;
@@ -64,8 +63,7 @@ namespace DataLayer
 
         public void Update(TSchedules obj)
         {
-            db.Entry(obj).State = EntityState.Modified;
-            db.SaveChanges();
+            Save(obj);
         }
 
         public int CountOfClient(DateTime scheduleDate, int clientID)
@@ -80,26 +78,12 @@ namespace DataLayer
 
         public bool ChangeStatus(int id, int statusID)
         {
-            TSchedules obj = db.TSchedules.Find(id);
-            if (obj == null)
-            {
-                return false;
-            }
-            obj.statusID = statusID;
-            db.SaveChanges();
-            return true;
+            return Change<TSchedules>(id, x => x.statusID = statusID);
         }
 
         public bool ChangeUsed(int id, int used)
         {
-            TSchedules obj = db.TSchedules.Find(id);
-            if (obj == null)
-            {
-                return false;
-            }
-            obj.used = used;
-            db.SaveChanges();
-            return true;
+            return Change<TSchedules>(id, x => x.used = used);
         }
     }
 }

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Data.Entity;
 using System.Linq;
 using Data;
 using Data.ViewModel;
@@ -55,20 +54,12 @@ namespace DataLayer
 
         public void Update(t_client obj)
         {
-            db.Entry(obj).State = EntityState.Modified;
-            db.SaveChanges();
+            Save(obj);
         }
 
         public bool ChangeStatus(int id, int statusID)
         {
-            t_client obj = db.t_client.Find(id);
-            if (obj == null)
-            {
-                return false;
-            }
-            obj.statusID = statusID;
-            db.SaveChanges();
-            return true;
+            return Change<t_client>(id, x => x.statusID = statusID);
         }
     }
 }
