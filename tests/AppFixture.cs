@@ -20,7 +20,6 @@ namespace MasterWebApp.Tests
             }
             var start = new ProcessStartInfo("bash", "start.sh") { WorkingDirectory = Root, RedirectStandardOutput = true, RedirectStandardError = true };
             process = Process.Start(start);
-            process.ErrorDataReceived += (s, e) => { };
             process.BeginErrorReadLine();
             string line;
             while ((line = process.StandardOutput.ReadLine()) != null && !line.StartsWith("MasterWebApp: "))
