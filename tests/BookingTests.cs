@@ -78,6 +78,28 @@ namespace MasterWebApp.Tests
         }
 
         [Fact]
+        public void EditingABookingKeepsItsStateUsedCountAndEntryDate()
+        {
+            var (browser, id) = Client();
+            string scheduleID = Card(Book(browser, id, "1"));
+            Assert.Contains("<td class=\"used\">1</td>", browser.Page(Schedules + "CardQR?scheduleID=" + scheduleID));
+            string dateEnter = app.Sql($"SELECT dateEnter FROM TSchedules WHERE scheduleID = {scheduleID}");
+            string form = browser.Page(Schedules + "TSchedulesAddEdit/" + scheduleID);
+            Assert.Contains("Edit Schedules", form);
+            // The form's fields as a browser posts them, with another day chosen.
+            string nextDay = DateTime.Parse(day).AddDays(1).ToString("yyyy-MM-dd");
+            var fields = Regex.Matches(form, "<input id=\"[^\"]+\" name=\"([^\"]+)\"[^>]* value=\"([^\"]*)\"").Select(m => (m.Groups[1].Value, m.Groups[2].Value));
+            var edited = browser.Post(Schedules + "TSchedulesAddEdit/" + scheduleID, fields.Append(("scheduleDate", nextDay)).Append(("scheduleTimeID", "2")).ToArray());
+            Assert.Equal(scheduleID, Card(edited));
+            string card = browser.Page(Schedules + "Card?scheduleID=" + scheduleID);
+            Assert.Contains($"<td>{nextDay} ", card);
+            Assert.Contains("<td>New</td>", card);
+            Assert.Contains("<td class=\"used\">1</td>", card);
+            Assert.StartsWith(dateEnter.Substring(0, 19), app.Sql($"SELECT dateEnter FROM TSchedules WHERE scheduleID = {scheduleID}"));
+            Assert.Contains("<td class=\"used\">2</td>", browser.Page(Schedules + "CardQR?scheduleID=" + scheduleID));
+        }
+
+        [Fact]
         public void AClientCannotBookTwiceOnOneDay()
         {
             var (browser, id) = Client();
