@@ -98,12 +98,13 @@ namespace MasterWebApp.Tests
             return response.Headers.Location.OriginalString;
         }
 
-        // Signs up a new client as the sign-up page's script does, and signs it in; its user name.
+        // Signs up a new client (first and family name) as the sign-up page's script does, and signs it in; its user name.
         public static string SignUpAndIn(this HttpClient browser, string name = "Test Client")
         {
             string username = "u" + Guid.NewGuid().ToString("N").Substring(0, 12);
             Assert.Equal("true", browser.Page("/Common/t_client/DuplicateClient?username=" + username));
-            var signUp = browser.Post("/Common/t_client/SignUp", ("f_name_ar", name), ("fam_name_ar", "F"), ("phone", "5551234"), ("username", username), ("password", "pw1"));
+            string[] names = name.Split(' ', 2);
+            var signUp = browser.Post("/Common/t_client/SignUp", ("f_name_ar", names[0]), ("fam_name_ar", names[1]), ("phone", "5551234"), ("username", username), ("password", "pw1"));
             Assert.Equal("true", signUp.Content.ReadAsStringAsync().Result);
             Assert.Equal("/Common/VClientMembership", browser.Post("/Common/t_client/SignIn", ("username", username), ("password", "pw1")).Location());
             return username;

@@ -75,6 +75,10 @@ namespace MasterWebApp.Tests
             Assert.Contains("<td class=\"used\">1</td>", scanner.Page(Schedules + "CardQR?scheduleID=" + scheduleID));
             Assert.Contains("<td class=\"used\">2</td>", scanner.Page(Schedules + "CardQR?scheduleID=" + scheduleID));
             Assert.Equal("2", app.Sql($"SELECT used FROM TSchedules WHERE scheduleID = {scheduleID}"));
+
+            // A card that no booking has: back to the booking page, not a server error.
+            Assert.Equal("/Common/TSchedules", scanner.Get(Schedules + "CardQR?scheduleID=0").Location());
+            Assert.Contains("<p class=\"error\">error</p>", scanner.Page(Schedules + "Index"));
         }
 
         [Fact]
@@ -120,8 +124,12 @@ namespace MasterWebApp.Tests
             var (second, secondID) = Client();
             string check = Schedules + $"CheckMaxCount?scheduleDate={day}&scheduleTimeID=";
             Assert.Equal("false", first.Page(check + "2"));
-            Card(Book(first, firstID, "2"));
+            string booked = Card(Book(first, firstID, "2"));
             Assert.Equal("true", first.Page(check + "2"));
+            // An edit on the booking's own day and slot counts it neither as the client's second booking nor against the slot.
+            Assert.Equal("false", first.Page(check + "2&scheduleID=" + booked));
+            Assert.Equal("false", first.Page(Schedules + $"DuplicateScheduleCivilID?scheduleDate={day}&clientID={firstID}&scheduleID={booked}"));
+            Assert.Equal(booked, Card(first.Post(Schedules + "TSchedulesAddEdit/" + booked, ("scheduleID", booked), ("clientID", firstID), ("scheduleDate", day), ("scheduleTimeID", "2"))));
             Assert.Equal("false", first.Page(check + "1"));
             Assert.Equal("/Common/TSchedules", Book(second, secondID, "2").Location());
             Assert.Contains(SlotFull, second.Page(Schedules + "Index"));

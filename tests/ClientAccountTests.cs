@@ -29,6 +29,12 @@ namespace MasterWebApp.Tests
             }
             string username = browser.SignUpAndIn("Sara Khalid");
             Assert.Equal("Sara Khalid", app.Sql($"SELECT client_name FROM t_client WHERE username = '{username}' AND statusID = 1"));
+
+            // A sign-up that the database refuses answers false, with the message.
+            app.Sql($"CREATE TRIGGER refuse_{username} BEFORE INSERT ON t_client WHEN NEW.username = '{username}x' BEGIN SELECT RAISE(ABORT, 'refused'); END");
+            var refused = browser.Post(Client + "SignUp", ("f_name_ar", "Sara"), ("fam_name_ar", "Khalid"), ("phone", ""), ("username", username + "x"), ("password", "pw1"));
+            Assert.Equal("false", refused.Content.ReadAsStringAsync().Result);
+            Assert.Contains("An error occurred while saving.", browser.Page(Client + "SignUp"));
         }
 
         [Fact]
@@ -38,6 +44,10 @@ namespace MasterWebApp.Tests
             string username = browser.SignUpAndIn();
             Assert.Equal("false", browser.Page(Client + "DuplicateClient?username=" + username));
             Assert.Equal("true", browser.Page(Client + "DuplicateClient?username=" + username + "x"));
+
+            // A user name with a '+' reaches the API as it is, not as a space.
+            browser.Post(Client + "SignUp", ("f_name_ar", "A"), ("fam_name_ar", "B"), ("phone", ""), ("username", username + "+1"), ("password", "pw1"));
+            Assert.Equal("false", browser.Page(Client + "DuplicateClient?username=" + Uri.EscapeDataString(username + "+1")));
         }
 
         [Fact]
@@ -56,7 +66,10 @@ namespace MasterWebApp.Tests
             var browser = app.Browser();
             browser.SignUpAndIn();
             Assert.Contains("Edit Profile", browser.Page(Client + "ClientMain"));
-            Assert.Equal("/Common/MainCommon", browser.Get(Client + "LogOut").Location());
+            var logOut = browser.Get(Client + "LogOut");
+            Assert.Equal("/Common/MainCommon", logOut.Location());
+            string token = logOut.Headers.GetValues("Set-Cookie").Single(c => c.StartsWith("token="));
+            Assert.True(DateTime.Parse(token.Split("expires=")[1]) < DateTime.Now, token);
             Assert.Equal(Client + "SignIn", browser.Get(Client + "ClientMain").Location());
             Assert.Contains("Please sign in first.", browser.Page(Client + "SignIn"));
         }
@@ -91,6 +104,13 @@ namespace MasterWebApp.Tests
             Assert.Contains("value=\"New Name\"", form);
             Assert.Contains("value=\"5559876\"", form);
             Assert.Equal("/Common/VClientMembership", SignIn(app.Browser(), username, "pw1"));
+
+            // Another client's record is not saved over.
+            string other = app.Browser().SignUpAndIn("Other Client");
+            string otherID = app.Sql($"SELECT client_s FROM t_client WHERE username = '{other}'");
+            form = browser.Post(Client + "MainData", ("client_s", otherID), ("username", other), ("password", "x"), ("client_name", "Taken Over")).Content.ReadAsStringAsync().Result;
+            Assert.Contains("An error occurred while saving.", form);
+            Assert.Equal("Other Client|pw1", app.Sql($"SELECT client_name, password FROM t_client WHERE client_s = {otherID}"));
         }
 
         [Fact]
@@ -130,6 +150,13 @@ namespace MasterWebApp.Tests
             Assert.Contains("Saved successfully.", list);
             Assert.Contains(link + "1\"", list);
             Assert.Equal("0", app.Sql($"SELECT statusID FROM t_client WHERE client_s = {id}"));
+
+            // Another client's status is not changed.
+            string other = app.Browser().SignUpAndIn();
+            string otherID = app.Sql($"SELECT client_s FROM t_client WHERE username = '{other}'");
+            Assert.Equal("/Common/t_client", browser.Get(Client + "ChangeStatus/" + otherID + "?statusID=0").Location());
+            Assert.Contains("An error occurred while saving.", browser.Page(Client + "Index"));
+            Assert.Equal("1", app.Sql($"SELECT statusID FROM t_client WHERE client_s = {otherID}"));
         }
     }
 }

@@ -32,6 +32,11 @@ namespace MasterWebApp.Tests
             list = other.Page("/Common/VClientMembership");
             Assert.Contains("There are no memberships.", list);
             Assert.DoesNotContain("Pool year", list);
+
+            // Nobody signed in: to sign-in, not a server error.
+            var nobody = app.Browser();
+            Assert.Equal("/Common/t_client/SignIn", nobody.Get("/Common/VClientMembership").Location());
+            Assert.Contains("Please sign in first.", nobody.Page("/Common/t_client/SignIn"));
         }
     }
 }

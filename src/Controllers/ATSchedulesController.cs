@@ -32,16 +32,16 @@ namespace MasterWebApp.Controllers
             return Ok(obj);
         }
 
-        // How many bookings the client has on that day.
-        public int GetCountOfClient(DateTime scheduleDate, int clientID)
+        // How many bookings the client has on that day, but for the booking scheduleID that is being edited.
+        public int GetCountOfClient(DateTime scheduleDate, int clientID, int scheduleID = 0)
         {
-            return repository.CountOfClient(scheduleDate, clientID);
+            return repository.CountOfClient(scheduleDate, clientID, scheduleID);
         }
 
-        // How many bookings the time slot has on that day.
-        public int GetCountOfTime(DateTime scheduleDate, int scheduleTimeID)
+        // How many bookings the time slot has on that day, but for the booking scheduleID that is being edited.
+        public int GetCountOfTime(DateTime scheduleDate, int scheduleTimeID, int scheduleID = 0)
         {
-            return repository.CountOfTime(scheduleDate, scheduleTimeID);
+            return repository.CountOfTime(scheduleDate, scheduleTimeID, scheduleID);
         }
 
         public IHttpActionResult GetChangeStatus(int id, int statusID)

@@ -12,8 +12,8 @@ namespace DataLayer
         TSchedules Get(int id);
         void Add(TSchedules obj);
         void Update(TSchedules obj);
-        int CountOfClient(DateTime scheduleDate, int clientID);
-        int CountOfTime(DateTime scheduleDate, int scheduleTimeID);
+        int CountOfClient(DateTime scheduleDate, int clientID, int scheduleID);
+        int CountOfTime(DateTime scheduleDate, int scheduleTimeID, int scheduleID);
         bool ChangeStatus(int id, int statusID);
         bool ChangeUsed(int id, int used);
     }
@@ -66,14 +66,14 @@ namespace DataLayer
             Save(obj);
         }
 
-        public int CountOfClient(DateTime scheduleDate, int clientID)
+        public int CountOfClient(DateTime scheduleDate, int clientID, int scheduleID)
         {
-            return db.TSchedules.Count(x => x.scheduleDate == scheduleDate && x.clientID == clientID);
+            return db.TSchedules.Count(x => x.scheduleDate == scheduleDate && x.clientID == clientID && x.scheduleID != scheduleID);
         }
 
-        public int CountOfTime(DateTime scheduleDate, int scheduleTimeID)
+        public int CountOfTime(DateTime scheduleDate, int scheduleTimeID, int scheduleID)
         {
-            return db.TSchedules.Count(x => x.scheduleDate == scheduleDate && x.scheduleTimeID == scheduleTimeID);
+            return db.TSchedules.Count(x => x.scheduleDate == scheduleDate && x.scheduleTimeID == scheduleTimeID && x.scheduleID != scheduleID);
         }
 
         public bool ChangeStatus(int id, int statusID)

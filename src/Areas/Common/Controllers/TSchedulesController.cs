@@ -58,7 +58,7 @@ namespace MasterWebApp.Areas.Common.Controllers
 
             GlobalVariable.addHeader();
             IEnumerable<TSchedulesViewModel> cardItem;
-            var url = string.Format("ATSchedules?scheduleID={0}", scheduleID);
+            var url = string.Format("ATSchedules?scheduleID={0}", HttpUtility.UrlEncode(scheduleID));
             var response = GlobalVariable.webApiClient.GetAsync(url).Result;
             if (response.StatusCode == HttpStatusCode.Unauthorized)
             {
@@ -88,15 +88,21 @@ namespace MasterWebApp.Areas.Common.Controllers
             string qryString = "";
             string used = "";
 
-            var url1 = string.Format("ATSchedules?id={0}", scheduleID);
+            GlobalVariable.addHeader();
+            var url1 = string.Format("ATSchedules?id={0}", HttpUtility.UrlEncode(scheduleID));
             var response1 = GlobalVariable.webApiClient.GetAsync(url1).Result;
+            if (response1.StatusCode != HttpStatusCode.OK)
+            {
+                TempData["error"] = "error";
+                return RedirectToAction("Index", "TSchedules", new { area = "Common" });
+            }
             TSchedules schedulesVM = response1.Content.ReadAsAsync<TSchedules>().Result;
             usedCount = schedulesVM.used.Value + 1;
 
             used = "1";
             IEnumerable<TSchedulesViewModel> cardItem;
             GlobalVariable.addHeader();
-            var url = string.Format("ATSchedules?scheduleID={0}&used={1}", scheduleID, used);
+            var url = string.Format("ATSchedules?scheduleID={0}&used={1}", HttpUtility.UrlEncode(scheduleID), used);
             var response = GlobalVariable.webApiClient.GetAsync(url).Result;
             result =IncreaseQRUsed(FunServices.contvertToInt(scheduleID).Value, usedCount);
             if (response.StatusCode == HttpStatusCode.Unauthorized)
@@ -148,14 +154,14 @@ namespace MasterWebApp.Areas.Common.Controllers
                 int? scheduleID = null;
                 int convClientID = FunServices.contvertToInt(clientID).Value;
 
-                if (DubCivilID(obj.scheduleDate.Value, convClientID) == true)
+                if (DubCivilID(obj.scheduleDate.Value, convClientID, obj.scheduleID) == true)
                 {
                     TempData["saveOk"] = null;
                     TempData["error"] = "لا يمكن التسجيل أكثر من مرة في نفس اليوم";
                     return RedirectToAction("Index", "TSchedules");
                 }
 
-                if (CheckCount(obj.scheduleDate.Value, obj.scheduleTimeID.ToString()) == true)
+                if (CheckCount(obj.scheduleDate.Value, obj.scheduleTimeID.ToString(), obj.scheduleID) == true)
                 {
                     TempData["saveOk"] = null;
                     TempData["error"] = "لا يمكن التسجيل ، تم تعدي الحد الأقصي من المعاملات لهذا اليوم";
@@ -200,13 +206,13 @@ namespace MasterWebApp.Areas.Common.Controllers
             }
         }
 
-        public bool DubCivilID(DateTime scheduleDate,int clientID)
+        public bool DubCivilID(DateTime scheduleDate,int clientID, int scheduleID = 0)
         {
             bool result = false;
             int count = 0;
 
             GlobalVariable.addHeader();
-            var url = string.Format("ATSchedules?scheduleDate={0}&clientID={1}", scheduleDate , clientID);
+            var url = string.Format("ATSchedules?scheduleDate={0}&clientID={1}&scheduleID={2}", scheduleDate , clientID, scheduleID);
             var response = GlobalVariable.webApiClient.GetAsync(url).Result;
             if (response.StatusCode == HttpStatusCode.NotFound)
             {
@@ -229,13 +235,13 @@ namespace MasterWebApp.Areas.Common.Controllers
             return result;
         }
 
-        public bool CheckCount(DateTime scheduleDate, string scheduleTimeID)
+        public bool CheckCount(DateTime scheduleDate, string scheduleTimeID, int scheduleID = 0)
         {
             bool result = false;
             int count = 0;
             int convTimeID = FunServices.contvertToInt(scheduleTimeID).Value;
 
-            var url = string.Format("ATSchedules?scheduleDate={0}&scheduleTimeID={1}", scheduleDate, scheduleTimeID);
+            var url = string.Format("ATSchedules?scheduleDate={0}&scheduleTimeID={1}&scheduleID={2}", scheduleDate, scheduleTimeID, scheduleID);
             var response = GlobalVariable.webApiClient.GetAsync(url).Result;
 
             int selected_count = response.Content.ReadAsAsync<int>().Result;
@@ -259,13 +265,13 @@ namespace MasterWebApp.Areas.Common.Controllers
             return result;
         }
 
-        public JsonResult DuplicateScheduleCivilID(DateTime scheduleDate,string clientID)
+        public JsonResult DuplicateScheduleCivilID(DateTime scheduleDate,string clientID, int scheduleID = 0)
         {
             bool result = false;
             int count = 0;
 
             GlobalVariable.addHeader();
-            var url = string.Format("ATSchedules?scheduleDate={0}&clientID={1}", scheduleDate, clientID);
+            var url = string.Format("ATSchedules?scheduleDate={0}&clientID={1}&scheduleID={2}", scheduleDate, HttpUtility.UrlEncode(clientID), scheduleID);
             var response = GlobalVariable.webApiClient.GetAsync(url).Result;
             if (response.StatusCode == HttpStatusCode.NotFound)
             {
@@ -288,16 +294,16 @@ namespace MasterWebApp.Areas.Common.Controllers
             return Json(result, JsonRequestBehavior.AllowGet);
         }
 
-        public JsonResult CheckMaxCount(DateTime scheduleDate, string scheduleTimeID)
+        public JsonResult CheckMaxCount(DateTime scheduleDate, string scheduleTimeID, int scheduleID = 0)
         {
             bool result = false;
 
-            var url = string.Format("ATSchedules?scheduleDate={0}&scheduleTimeID={1}", scheduleDate, scheduleTimeID);
+            var url = string.Format("ATSchedules?scheduleDate={0}&scheduleTimeID={1}&scheduleID={2}", scheduleDate, HttpUtility.UrlEncode(scheduleTimeID), scheduleID);
             var response = GlobalVariable.webApiClient.GetAsync(url).Result;
 
             int count = response.Content.ReadAsAsync<int>().Result;
 
-            var url1 = string.Format("ATScheduleTimes?id={0}", scheduleTimeID);
+            var url1 = string.Format("ATScheduleTimes?id={0}", HttpUtility.UrlEncode(scheduleTimeID));
             var response1 = GlobalVariable.webApiClient.GetAsync(url1).Result;
             TScheduleTimes timeProperty = response1.Content.ReadAsAsync<TScheduleTimes>().Result;
 

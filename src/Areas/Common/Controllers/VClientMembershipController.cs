@@ -21,6 +21,11 @@ namespace MasterWebApp.Areas.Common.Controllers
         public ActionResult Index()
         {
             fullCombo();
+            if (Session["clientID"] == null)
+            {
+                TempData["error"] = MasterWebApp.Resource.CommonMessage.errorLogin;
+                return RedirectToAction("SignIn", "t_client", new { area = "Common" });
+            }
             string cliId = Session["clientID"].ToString();
 
             IEnumerable<VClientMembershipViewModel> vClientMembership;

@@ -101,6 +101,12 @@ namespace MasterWebApp.Areas.Common.Controllers
                     TempData["error"] = MasterWebApp.Resource.CommonMessage.errorLogin;
                     return RedirectToAction("Index", "MainCommon", new { area = "Common" });
                 }
+                if (obj.client_s != 0 && obj.client_s != ClientID)
+                {
+                    TempData["saveOk"] = null;
+                    TempData["error"] = MasterWebApp.Resource.CommonMessage.erroWhenSave;
+                    return View(obj);
+                }
                 Nullable<int> cliId;
                 cliId = null;
                 fullCombo();
@@ -163,7 +169,15 @@ namespace MasterWebApp.Areas.Common.Controllers
             GlobalVariable.addHeader();
             string name = string.Format("At_client/" + ClientID.ToString());
             HttpResponseMessage responseMessage = GlobalVariable.webApiClient.GetAsync(name).Result;
-            t_client = responseMessage.Content.ReadAsAsync<Data.t_client>().Result;
+            if (responseMessage.StatusCode == System.Net.HttpStatusCode.Unauthorized)
+            {
+                TempData["error"] = "error";
+                return RedirectToAction("SignIn", "t_client", new { area = "Common" });
+            }
+            if (responseMessage.StatusCode == System.Net.HttpStatusCode.OK)
+            {
+                t_client = responseMessage.Content.ReadAsAsync<Data.t_client>().Result;
+            }
 
             return View(t_client);
         }
@@ -187,7 +201,7 @@ namespace MasterWebApp.Areas.Common.Controllers
                 Data.t_client objGet;
                 string name = string.Format("At_client/" + ClientID.ToString());
                 HttpResponseMessage respoGet = GlobalVariable.webApiClient.GetAsync(name).Result;
-                objGet = respoGet.Content.ReadAsAsync<Data.t_client>().Result;
+                objGet = respoGet.StatusCode == System.Net.HttpStatusCode.OK ? respoGet.Content.ReadAsAsync<Data.t_client>().Result : null;
                 if (objGet == null)
                 {
                     TempData["saveOk"] = null;
@@ -246,7 +260,15 @@ namespace MasterWebApp.Areas.Common.Controllers
             GlobalVariable.addHeader();
             string name = string.Format("At_client/" + ClientID.ToString());
             HttpResponseMessage responseMessage = GlobalVariable.webApiClient.GetAsync(name).Result;
-            t_client = responseMessage.Content.ReadAsAsync<Data.t_client>().Result;
+            if (responseMessage.StatusCode == System.Net.HttpStatusCode.Unauthorized)
+            {
+                TempData["error"] = "error";
+                return RedirectToAction("SignIn", "t_client", new { area = "Common" });
+            }
+            if (responseMessage.StatusCode == System.Net.HttpStatusCode.OK)
+            {
+                t_client = responseMessage.Content.ReadAsAsync<Data.t_client>().Result;
+            }
 
             return View(t_client);
         }
@@ -270,7 +292,7 @@ namespace MasterWebApp.Areas.Common.Controllers
                 Data.t_client objGet;
                 string name = string.Format("At_client/" + ClientID.ToString());
                 HttpResponseMessage respoGet = GlobalVariable.webApiClient.GetAsync(name).Result;
-                objGet = respoGet.Content.ReadAsAsync<Data.t_client>().Result;
+                objGet = respoGet.StatusCode == System.Net.HttpStatusCode.OK ? respoGet.Content.ReadAsAsync<Data.t_client>().Result : null;
                 if (objGet == null)
                 {
                     TempData["saveOk"] = null;
@@ -315,6 +337,12 @@ namespace MasterWebApp.Areas.Common.Controllers
                 TempData["saveOk"] = null;
                 TempData["error"] = MasterWebApp.Resource.CommonMessage.errorLogin;
                 return RedirectToAction("SignIn", "t_client");
+            }
+            if (id != ClientID)
+            {
+                TempData["saveOk"] = null;
+                TempData["error"] = MasterWebApp.Resource.CommonMessage.erroWhenSave;
+                return RedirectToAction("Index");
             }
 
             GlobalVariable.addHeader();
@@ -396,9 +424,12 @@ namespace MasterWebApp.Areas.Common.Controllers
                         {
                             fullName = nameEn;
                         }
-                        TempData["saveOk"] = MasterWebApp.Resource.CommonMessage.islogin;
-                        TempData["error"] = null;
-                        return RedirectToAction("Index", "VClientMembership", new { area = "Common" });
+                        if (clientID != 0)
+                        {
+                            TempData["saveOk"] = MasterWebApp.Resource.CommonMessage.islogin;
+                            TempData["error"] = null;
+                            return RedirectToAction("Index", "VClientMembership", new { area = "Common" });
+                        }
                         
                     }
 
@@ -429,6 +460,7 @@ namespace MasterWebApp.Areas.Common.Controllers
         public ActionResult LogOut()
         {
             Response.Cookies.Clear();
+            Response.Cookies.Add(new HttpCookie("token") { Expires = DateTime.Now.AddDays(-1) });
             Session.Clear();
             System.Web.Security.FormsAuthentication.SignOut();
 
@@ -454,7 +486,7 @@ namespace MasterWebApp.Areas.Common.Controllers
             string year = "year";
 
             Data.t_client obj = new Data.t_client();
-            obj.client_name = f_name_ar;
+            obj.client_name = (f_name_ar + " " + fam_name_ar).Trim();
             obj.client_phone1 = phone;
             obj.username = username;
             obj.password = password;
@@ -472,6 +504,7 @@ namespace MasterWebApp.Areas.Common.Controllers
             {
                 TempData["saveOk"] = null;
                 TempData["error"] = MasterWebApp.Resource.CommonMessage.erroWhenSave;
+                ok = false;
             }
 
 
@@ -481,7 +514,7 @@ namespace MasterWebApp.Areas.Common.Controllers
         {
             bool ok = true;
             GlobalVariable.addHeader();
-            string name = string.Format("At_client?username={0}", username);
+            string name = string.Format("At_client?username={0}", HttpUtility.UrlEncode(username));
             HttpResponseMessage responseMessage = GlobalVariable.webApiClient.GetAsync(name).Result;
             if (responseMessage.StatusCode == System.Net.HttpStatusCode.NotFound)
             {
