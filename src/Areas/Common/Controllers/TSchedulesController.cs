@@ -85,7 +85,6 @@ namespace MasterWebApp.Areas.Common.Controllers
 
             string result = "";
             int usedCount = 0;
-            string qryString = "";
             string used = "";
 
             GlobalVariable.addHeader();

@@ -15,7 +15,6 @@ namespace MasterWebApp.Areas.Common.Controllers
         private void fullCombo()
         {
             string lang = DataLayer.FunServices.getLang("lang");
-            IEnumerable<object> uaa;
         }
 
         public ActionResult Index()

@@ -24,7 +24,6 @@ namespace MasterWebApp.Areas.Common.Controllers
         void fullCombo()
         {
             string lang = DataLayer.FunServices.getLang("lang");
-            IEnumerable<object> uaa;
         }
         // GET: Client
         public ActionResult Index(int? id = 0)
@@ -483,7 +482,6 @@ namespace MasterWebApp.Areas.Common.Controllers
 
             fullCombo();
             
-            string year = "year";
 
             Data.t_client obj = new Data.t_client();
             obj.client_name = (f_name_ar + " " + fam_name_ar).Trim();

@@ -10,7 +10,6 @@ namespace MasterWebApp.Areas.Common.Controllers
         private void fullCombo()
         {
             string lang = DataLayer.FunServices.getLang("lang");
-            IEnumerable<object> uaa;
         }
 
     }

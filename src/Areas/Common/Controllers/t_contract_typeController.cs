@@ -9,7 +9,6 @@ namespace MasterWebApp.Areas.Common.Controllers
     {    private void fullCombo()
         {
             string lang = DataLayer.FunServices.getLang("lang");
-            IEnumerable<object> uaa;
         }
         private Nullable<int> userID = 1;
     }
