@@ -11,7 +11,7 @@ namespace DataLayer
             return cookie == null ? "en" : cookie.Value;
         }
 
-        public static int? contvertToInt(string value)
+        public static int? convertToInt(string value)
         {
             int result;
             if (int.TryParse(value, out result))

@@ -21,13 +21,13 @@ namespace MasterWebApp.Areas.Common.Controllers
 
         private void fullCombo()
         {
-            string currntLang = FunServices.getLang("lang");
+            string currentLang = FunServices.getLang("lang");
 
             ViewBag.TScheduleDatesV = new SelectList(new List<TScheduleDatesViewModel>());
             var itemsDDL = GlobalVariable.fullCombo("ATScheduleDates");
             if (itemsDDL != null)
             {
-                if (currntLang == "ar")
+                if (currentLang == "ar")
                     ViewBag.TScheduleDatesV = new SelectList(itemsDDL, "scheduleDate", "scheduleDayAr");
                 else
                     ViewBag.TScheduleDatesV = new SelectList(itemsDDL, "scheduleDate", "scheduleDayEn");
@@ -38,7 +38,7 @@ namespace MasterWebApp.Areas.Common.Controllers
             itemsDDL = GlobalVariable.fullCombo("ATScheduleTimes");
             if (itemsDDL != null)
             {
-                if (currntLang == "ar")
+                if (currentLang == "ar")
                     ViewBag.TScheduleTimesV = new SelectList(itemsDDL, "scheduleTimeID", "scheduleTimeAr");
                 else
                     ViewBag.TScheduleTimesV = new SelectList(itemsDDL, "scheduleTimeID", "scheduleTimeEn");
@@ -103,7 +103,7 @@ namespace MasterWebApp.Areas.Common.Controllers
             GlobalVariable.addHeader();
             var url = string.Format("ATSchedules?scheduleID={0}&used={1}", HttpUtility.UrlEncode(scheduleID), used);
             var response = GlobalVariable.webApiClient.GetAsync(url).Result;
-            result =IncreaseQRUsed(FunServices.contvertToInt(scheduleID).Value, usedCount);
+            result =IncreaseQRUsed(FunServices.convertToInt(scheduleID).Value, usedCount);
             if (response.StatusCode == HttpStatusCode.Unauthorized)
             {
 
@@ -136,8 +136,8 @@ namespace MasterWebApp.Areas.Common.Controllers
             else
             {
                 GlobalVariable.addHeader();
-                var responce1 = GlobalVariable.webApiClient.GetAsync("ATSchedules/" + id.ToString()).Result;
-                TSchedulesVM = responce1.Content.ReadAsAsync<TSchedules>().Result;
+                var response1 = GlobalVariable.webApiClient.GetAsync("ATSchedules/" + id.ToString()).Result;
+                TSchedulesVM = response1.Content.ReadAsAsync<TSchedules>().Result;
                 return View(TSchedulesVM);
             }
 
@@ -151,7 +151,7 @@ namespace MasterWebApp.Areas.Common.Controllers
                 fullCombo();
 
                 int? scheduleID = null;
-                int convClientID = FunServices.contvertToInt(clientID).Value;
+                int convClientID = FunServices.convertToInt(clientID).Value;
 
                 if (DubCivilID(obj.scheduleDate.Value, convClientID, obj.scheduleID) == true)
                 {
@@ -168,24 +168,24 @@ namespace MasterWebApp.Areas.Common.Controllers
                 }
 
                 GlobalVariable.addHeader();
-                HttpResponseMessage responce;
+                HttpResponseMessage response;
                 if (obj.scheduleID == 0)
                 {
                     obj.statusID = 1;
                     obj.schStateID = 1;
                     obj.used = 0;
                     obj.dateEnter = DateTime.Now;
-                    responce = GlobalVariable.webApiClient.PostAsJsonAsync("ATSchedules", obj).Result;
-                    TSchedules result = responce.Content.ReadAsAsync<TSchedules>().Result;
+                    response = GlobalVariable.webApiClient.PostAsJsonAsync("ATSchedules", obj).Result;
+                    TSchedules result = response.Content.ReadAsAsync<TSchedules>().Result;
                     scheduleID = result.scheduleID;                   
                 }
                 else
                 {
                     obj.statusID = 1;
-                    responce = GlobalVariable.webApiClient.PutAsJsonAsync("ATSchedules", obj).Result;
+                    response = GlobalVariable.webApiClient.PutAsJsonAsync("ATSchedules", obj).Result;
                     scheduleID = obj.scheduleID;
                 }
-                if (responce.StatusCode == HttpStatusCode.OK)
+                if (response.StatusCode == HttpStatusCode.OK)
                 {
                     TempData["saveOk"] = Resource.CommonMessage.saveOk;
                     TempData["error"] = null;
@@ -238,7 +238,7 @@ namespace MasterWebApp.Areas.Common.Controllers
         {
             bool result = false;
             int count = 0;
-            int convTimeID = FunServices.contvertToInt(scheduleTimeID).Value;
+            int convTimeID = FunServices.convertToInt(scheduleTimeID).Value;
 
             var url = string.Format("ATSchedules?scheduleDate={0}&scheduleTimeID={1}&scheduleID={2}", scheduleDate, scheduleTimeID, scheduleID);
             var response = GlobalVariable.webApiClient.GetAsync(url).Result;
@@ -325,8 +325,8 @@ namespace MasterWebApp.Areas.Common.Controllers
         {
             GlobalVariable.addHeader();
             var url = string.Format("ATSchedules?id={0}&statusID={1}", id, statusID);
-            var responce = GlobalVariable.webApiClient.GetAsync(url).Result;
-            if (responce.StatusCode == HttpStatusCode.OK)
+            var response = GlobalVariable.webApiClient.GetAsync(url).Result;
+            if (response.StatusCode == HttpStatusCode.OK)
             {
                 TempData["saveOk"] = Resource.CommonMessage.saveOk;
                 TempData["error"] = null;
@@ -343,8 +343,8 @@ namespace MasterWebApp.Areas.Common.Controllers
         {
             GlobalVariable.addHeader();
             var url = string.Format("ATSchedules?id={0}&used={1}", id, used);
-            var responce = GlobalVariable.webApiClient.GetAsync(url).Result;
-            if (responce.StatusCode == HttpStatusCode.OK)
+            var response = GlobalVariable.webApiClient.GetAsync(url).Result;
+            if (response.StatusCode == HttpStatusCode.OK)
             {
                 return "ok";
             }

@@ -16,10 +16,10 @@ namespace MasterWebApp.Areas.Common.Controllers
         int ClientID = 0;
         string nameAr = "";
         string nameEn = "";
-        bool isVaild = false;
+        bool isValid = false;
         public t_clientController()
         {
-            isVaild = GetInformation.getAuthorInfo(out ClientID, out nameAr, out nameEn);
+            isValid = GetInformation.getAuthorInfo(out ClientID, out nameAr, out nameEn);
         }
         void fullCombo()
         {
@@ -55,7 +55,7 @@ namespace MasterWebApp.Areas.Common.Controllers
         public ActionResult MainData()
         {
             // Authorize
-            if (!isVaild)
+            if (!isValid)
             {
                 TempData["saveOk"] = null;
                 TempData["error"] = MasterWebApp.Resource.CommonMessage.errorLogin;
@@ -94,7 +94,7 @@ namespace MasterWebApp.Areas.Common.Controllers
             try
             {
                 // Authorize
-                if (!isVaild)
+                if (!isValid)
                 {
                     TempData["saveOk"] = null;
                     TempData["error"] = MasterWebApp.Resource.CommonMessage.errorLogin;
@@ -151,7 +151,7 @@ namespace MasterWebApp.Areas.Common.Controllers
         public ActionResult ChangePrimaryEmail()
         {
             // Authorize
-            if (!isVaild)
+            if (!isValid)
             {
                 TempData["saveOk"] = null;
                 TempData["error"] = MasterWebApp.Resource.CommonMessage.errorLogin;
@@ -186,7 +186,7 @@ namespace MasterWebApp.Areas.Common.Controllers
             try
             {
                 // Authorize
-                if (!isVaild)
+                if (!isValid)
                 {
                     TempData["saveOk"] = null;
                     TempData["error"] = MasterWebApp.Resource.CommonMessage.errorLogin;
@@ -242,7 +242,7 @@ namespace MasterWebApp.Areas.Common.Controllers
         public ActionResult ChangePassword()
         {
             // Authorize
-            if (!isVaild)
+            if (!isValid)
             {
                 TempData["saveOk"] = null;
                 TempData["error"] = MasterWebApp.Resource.CommonMessage.errorLogin;
@@ -277,7 +277,7 @@ namespace MasterWebApp.Areas.Common.Controllers
             try
             {
                 // Authorize
-                if (!isVaild)
+                if (!isValid)
                 {
                     TempData["saveOk"] = null;
                     TempData["error"] = MasterWebApp.Resource.CommonMessage.errorLogin;
@@ -331,7 +331,7 @@ namespace MasterWebApp.Areas.Common.Controllers
         public ActionResult ChangeStatus(int id, int statusID)
         {
             //Authorize
-            if (!isVaild)
+            if (!isValid)
             {
                 TempData["saveOk"] = null;
                 TempData["error"] = MasterWebApp.Resource.CommonMessage.errorLogin;
@@ -531,7 +531,7 @@ namespace MasterWebApp.Areas.Common.Controllers
         public ActionResult ClientMain(string clientID)
         {
             // Authorize
-            if (!isVaild)
+            if (!isValid)
             {
                 TempData["saveOk"] = null;
                 TempData["error"] = MasterWebApp.Resource.CommonMessage.errorLogin;
@@ -548,7 +548,7 @@ namespace MasterWebApp.Areas.Common.Controllers
         public ActionResult ClientProfile(string clientID)
         {
             // Authorize
-            if (!isVaild)
+            if (!isValid)
             {
                 TempData["saveOk"] = null;
                 TempData["error"] = MasterWebApp.Resource.CommonMessage.errorLogin;
