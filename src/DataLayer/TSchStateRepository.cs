@@ -1,6 +1,6 @@
 namespace DataLayer
 {
-    // Bound in NinjectWebCommon; no job calls it yet (the card reads the state through TSchedulesRepository).
+    // Bound in NinjectWebCommon; nothing calls it yet (the card reads the state through TSchedulesRepository).
     public interface ITSchStateRepository
     {
     }

@@ -1,6 +1,6 @@
 namespace DataLayer
 {
-    // Bound in NinjectWebCommon; no job calls it yet (the memberships list reads VClientMembershipRepository).
+    // Bound in NinjectWebCommon; nothing calls it yet (the memberships list reads VClientMembershipRepository).
     public interface It_membershipRepository
     {
     }
